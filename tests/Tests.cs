@@ -25,6 +25,9 @@ public class Tests {
 		string enc = RCPCipher.Encrypt("a value with spaces");
 		Assert.NotEqual("a value with spaces", enc);
 		Assert.Equal("a value with spaces", RCPCipher.Decrypt(enc));
+		Assert.Equal("x^2 + y", RCPCipher.Decrypt(RCPCipher.Encrypt("x^2 + y")));
+		// Encrypted before carets were kept: stored values and keys read the same.
+		Assert.Equal("u5Svbt1rL/nFXJrV0GX0io1xjeO3vM5zDXzlb7mfCoM=", RCPCipher.Encrypt("hello world"));
 	}
 
 	[Fact]

@@ -45,7 +45,7 @@ namespace RemoteControlPrefs {
 		}
 		public static string EncryptString (string inputText, string password) {
 			RijndaelManaged rijndaelCipher = new RijndaelManaged();
-			byte[] plainText = Encoding.Unicode.GetBytes(inputText.Replace(" ", "^"));
+			byte[] plainText = Encoding.Unicode.GetBytes(SwapSpacesAndCarets(inputText));
 			byte[] salt = Encoding.ASCII.GetBytes("AJTHKI0" + password.Length.ToString() + "J4I8RT");
 			Rfc2898DeriveBytes secretKey = new Rfc2898DeriveBytes(password, salt, 5);
 			using (ICryptoTransform encryptor = rijndaelCipher.CreateEncryptor(secretKey.GetBytes(32), secretKey.GetBytes(16))) {
@@ -57,6 +57,10 @@ namespace RemoteControlPrefs {
 					}
 				}
 			}
+		}
+		// Spaces are stored as carets; carets are stored as spaces, so that both come back as they were.
+		static string SwapSpacesAndCarets (string text) {
+			return new string(Array.ConvertAll(text.ToCharArray(), c => c == ' ' ? '^' : (c == '^' ? ' ' : c)));
 		}
 		public static string Decrypt (string value) {
 			string vd = DecryptString(value, ActivePassword());
@@ -83,7 +87,7 @@ namespace RemoteControlPrefs {
 						using (CryptoStream cryptoStream = new CryptoStream(memoryStream, decryptor, CryptoStreamMode.Read)) {
 							byte[] decryptedData = new byte[encryptedData.Length];
 							int decryptedCount = cryptoStream.Read(decryptedData, 0, decryptedData.Length);
-							return Encoding.Unicode.GetString(decryptedData, 0, decryptedCount).Replace("^", " ");
+							return SwapSpacesAndCarets(Encoding.Unicode.GetString(decryptedData, 0, decryptedCount));
 						}
 					}
 				}
