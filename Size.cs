@@ -4,32 +4,15 @@ using System;
 [Serializable]
 public class Size : MonoBehaviour {
     public virtual void Start() {
-        int width = Screen.width;
-
-        
-
-
         // Rect is a struct, so edit a copy and assign it back, or the change is lost.
         Rect pixelInset = this.guiTexture.pixelInset;
-        
-        float width2;
-        pixelInset.width = width2 = (float) width;
+        pixelInset.width = Screen.width;
         this.guiTexture.pixelInset = pixelInset;
 
-
-
-        int height = Screen.height;
-
-
-
         // Re-read so the width just written is kept.
-        Rect pixelInset2 = this.guiTexture.pixelInset;
-        
-        float height2;
-        pixelInset2.height = height2 = (float)height;
-        this.guiTexture.pixelInset = pixelInset2;
-
-        
+        pixelInset = this.guiTexture.pixelInset;
+        pixelInset.height = Screen.height;
+        this.guiTexture.pixelInset = pixelInset;
     }
     
     public virtual void Update() {
