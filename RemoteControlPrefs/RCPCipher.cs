@@ -63,12 +63,10 @@ namespace RemoteControlPrefs {
 			return new string(Array.ConvertAll(text.ToCharArray(), c => c == ' ' ? '^' : (c == '^' ? ' ' : c)));
 		}
 		public static string Decrypt (string value) {
-			string vd = DecryptString(value, ActivePassword());
-			return vd;
+			return DecryptString(value, ActivePassword());
 		}
 		public static string DecryptInternal (string value) {
-			string vd = DecryptString(value, internalPassword);
-			return vd;
+			return DecryptString(value, internalPassword);
 		}
 		public static string DecryptString (string inputText, string password) {
 			RijndaelManaged rijndaelCipher = new RijndaelManaged();
