@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using System.Linq;
 using System.Xml;
 using System.Collections.Generic;
 
@@ -36,16 +35,16 @@ namespace RemoteControlPrefs {
 			return urls.ToArray();
 		}
 		public static string[] PrefSetNames() {
-			List<string> urls = new List<string>();
+			List<string> names = new List<string>();
 			XmlDocument serverInfoDoc = LoadServerInfoDocument();
 			if (serverInfoDoc == null) {
-				return urls.ToArray();
+				return names.ToArray();
 			}
 			XmlNodeList prefSetList = serverInfoDoc.SelectNodes("RCPRoot/PrefSet");
 			foreach (XmlNode node in prefSetList) {
-				urls.Add( node.SelectSingleNode("name").InnerText );
+				names.Add( node.SelectSingleNode("name").InnerText );
 			}
-			return urls.ToArray();
+			return names.ToArray();
 		}		
 		public static XmlDocument LoadServerInfoDocument() {
 			XmlDocument doc = new XmlDocument();
@@ -62,7 +61,7 @@ namespace RemoteControlPrefs {
 			return doc;
 		}
 		public static string LoadLocalPrefs(string prefSetName) {
-			var txt = (Resources.Load("PrefSets/" + prefSetName)) as TextAsset;
+			var txt = Resources.Load("PrefSets/" + prefSetName) as TextAsset;
 			if (txt != null) {
 				return txt.text;
 			}
@@ -74,7 +73,7 @@ namespace RemoteControlPrefs {
 			CheckAndInitLookUp();
 			string encKey = null;
 			if (lookUp.ContainsKey(key)) {
-				encKey =  lookUp[key].ToString();
+				encKey = lookUp[key];
 			} else {
  				encKey = RCPCipher.Encrypt(key);
 				lookUp.Add(key, encKey);				
